@@ -43,6 +43,8 @@ public class SettingsManager : MonoBehaviour {
     // The sliders hold the current values, which are written to PlayerPrefs every frame.
     soundVolume = soundSlider.value;
     musicVolume = musicSlider.value;
+    foreach (AudioSource s in soundEffects) s.volume = soundVolume;
+    music.volume = musicVolume;
 
     PlayerPrefs.SetFloat("soundVolume", soundVolume);
     PlayerPrefs.SetFloat("musicVolume", musicVolume);

@@ -10,7 +10,7 @@ namespace GrassKostyl
     {
         public enum Quality
         {
-            Low, Medium, High
+            Low, Medium, High, None
         }
 
         [System.Serializable]
@@ -53,7 +53,7 @@ namespace GrassKostyl
             print("Set default quality: " + quality.ToString());
 
             // Auto setup if Awake
-            if (grassPools.initOn == GrassPools.InitOn.Awake)
+            if (grassPools.initOn == InitType.awake)
             {
                 grassPools.Init(null);
             }

@@ -1,0 +1,14 @@
+public class FlyAndMoveWallAbility : FlyLandToggle
+{
+    public void FlyOn()
+    {
+        isFlying = true;
+        isGrounded = false;
+    }
+
+    public void FlyOff()
+    {
+        isFlying = false;
+        isGrounded = true;
+    }
+}

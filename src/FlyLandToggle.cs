@@ -1,0 +1,5 @@
+public class FlyLandToggle : Ability
+{
+    public bool isFlying;
+    public bool isGrounded = true;
+}

@@ -1,0 +1,7 @@
+public class Health : Stat
+{
+    public void Resurrect()
+    {
+        Value = maxValue;
+    }
+}

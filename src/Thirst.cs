@@ -1,0 +1,9 @@
+public class Thirst : Stat
+{
+    public float addAmount = 20;
+
+    public void ChangeAdd()
+    {
+        Value += addAmount;
+    }
+}
