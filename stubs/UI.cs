@@ -35,7 +35,7 @@ namespace UnityEngine.UI
         private float current;
 
         /// <summary>
-        /// A change to a different value invokes onValueChanged. Not clamped to 0..1.
+        /// Clamped to 0..1; a change to a different value invokes onValueChanged.
         /// </summary>
         public float value
         {
@@ -45,6 +45,7 @@ namespace UnityEngine.UI
             }
             set
             {
+                value = Mathf.Clamp01(value);
                 if (current == value)
                 {
                     return;

@@ -99,11 +99,11 @@ namespace GrassKostyl {
                 Grass3Layer = grassCreator3.grassPrefab.layer;
                 grassCreator3.GenerateGrass(poolsData, new int[] { 3 });
             }
+            Inited = true;
             UpdateCamera();
             if (grassType == GrassType.scale) {
                 SetupScalableGrass();                
             }
-            Inited = true;
         }
 
         /// <summary>

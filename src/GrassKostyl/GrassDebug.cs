@@ -29,15 +29,15 @@ namespace GrassKostyl
         int probesCount;
 
         /// <summary>
-        /// The first call only marks a start time, yet it is still counted, so the average divides
-        /// n intervals by n+1 probes: two intervals of 0.1 s over three probes give about 0.067 s.
+        /// The first call only marks a start time and is not counted, so the average divides n
+        /// intervals by n probes: two intervals of 0.1 s give 0.1 s.
         /// </summary>
         void OnGrassProcessed() {
-            probesCount++;
             if (processingStartTime == -1) {
                 processingStartTime = Time.unscaledTime;
                 return;
             }
+            probesCount++;
 
             processingEndTime = Time.unscaledTime;
             summedTime += processingEndTime - processingStartTime;
@@ -94,10 +94,9 @@ namespace GrassKostyl
 
             if (scrollbar2Grass != null) {
                 try {
-                    scrollbar2Grass.value = (grassController != null) 
+                    scrollbar2Grass.value = ((grassController != null) 
                                             ? grassController.Grass2Distance 
-                                            : grassPools.GetFadeDistance(1); 
-                    scrollbar2Grass.value /= camera.farClipPlane;
+                                            : grassPools.GetFadeDistance(1)) / camera.farClipPlane;
                 }
                 catch{
                     scrollbar2Grass.gameObject.SetActive(false);
@@ -115,10 +114,9 @@ namespace GrassKostyl
 
             if (scrollbar3Grass != null) {
                 try{
-                    scrollbar3Grass.value = (grassController != null) 
+                    scrollbar3Grass.value = ((grassController != null) 
                                             ? grassController.Grass3Distance
-                                            : grassPools.GetFadeDistance(2);
-                    scrollbar3Grass.value /= camera.farClipPlane;
+                                            : grassPools.GetFadeDistance(2)) / camera.farClipPlane;
                 }
                 catch{
                     scrollbar3Grass.gameObject.SetActive(false);

@@ -115,8 +115,8 @@ namespace GrassKostyl
                 fadeDistance1 = grassController.Grass1Distance,
                 fadeDistance2 = grassController.Grass2Distance,
                 fadeDistance3 = grassController.Grass3Distance,
-                cameraPosition = grassController.transform.position,
-                cameraDirection = grassController.transform.forward
+                cameraPosition = grassController.cameraTransform.position,
+                cameraDirection = grassController.cameraTransform.forward
             };
             poolJob.Start();
             // Set only after the job exists and has started, so Update never reads a missing job.

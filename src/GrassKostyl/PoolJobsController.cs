@@ -29,8 +29,7 @@ namespace GrassKostyl
         {
             for (int i = 0; i < jobs.Length; i++)
             {
-                // A job not yet finished can be queued again here, so two threads would share its
-                // buffers.
+                jobs[i].IsDone = false;
                 if(jobs[i] != null && !ThreadPool.QueueUserWorkItem(jobs[i].Run)) // async
                 {
                     Debug.LogWarning("ThreadPool.QueueUserWorkItem cannot add to queue #" + i + "!\nPoolJobsController.cs : Run()");
