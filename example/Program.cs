@@ -51,12 +51,8 @@ public static class Program
         int flyFrame = 0;
         for (int frame = 1; frame <= 300; frame++)
         {
-            // A frame's worth of time for the grass jobs on the worker threads: queued ones start.
+            // A frame's worth of time for the grass jobs on the worker threads.
             Thread.Sleep(2);
-            while (ThreadPool.PendingWorkItemCount > 0)
-            {
-                Thread.Sleep(1);
-            }
             if (eat.button.activeSelf && !eat.isEating)
             {
                 eat.Act();
