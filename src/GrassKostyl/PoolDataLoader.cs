@@ -24,6 +24,9 @@ namespace GrassKostyl
                         ReadChunk(reader, ref data.positionChunks2, ref data.originScaleChunks2, ref data.originRotationChunks2, ref data.chunksAABBsXZ2);
                         ReadChunk(reader, ref data.positionChunks3, ref data.originScaleChunks3, ref data.originRotationChunks3, ref data.chunksAABBsXZ3);
                     }
+                    else {
+                        Debug.LogError("GrassData" + fileId + " has version " + version + ", not " + VERSION);
+                    }
                 }
             }
             catch (Exception e){
@@ -51,6 +54,9 @@ namespace GrassKostyl
                         for (int i = 0; i < data.Length; i++){
                             ReadChunk(reader, ref data[i].positions, ref data[i].scales, ref data[i].rotations, ref data[i].AABBsXZ);
                         }
+                    }
+                    else {
+                        Debug.LogError("GrassData" + fileId + " has version " + version + ", not " + VERSION);
                     }
                 }
             }

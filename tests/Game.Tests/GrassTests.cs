@@ -127,6 +127,7 @@ public class GrassTests
         {
             Assert.Null(PoolDataLoader.LoadChunksData("_v2"));
             Assert.Null(PoolDataLoader.LoadPoolsData("_v2").positionChunks1);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(log.ToString(), "version 2").Count);
             Assert.Null(PoolDataLoader.LoadChunksData("_none"));
             Assert.Null(PoolDataLoader.LoadPoolsData("_none").positionChunks1);
             Assert.Contains("Exception", log.ToString());
