@@ -48,6 +48,16 @@ public static class Program
             BuildGrass();
         });
 
+        // Frames until the grass pools have placed their first cycle of blades.
+        bool grassPlaced = false;
+        grassPools.onGrassProcessed += () => grassPlaced = true;
+        while (!grassPlaced)
+        {
+            Thread.Sleep(2);
+            Host.Frame();
+        }
+        Report("start");
+
         int flyFrame = 0;
         for (int frame = 1; frame <= 300; frame++)
         {
@@ -72,10 +82,6 @@ public static class Program
 
             Host.Frame();
             SendTriggerMessages();
-            if (frame == 1)
-            {
-                Report("start");
-            }
         }
         Report("end");
     }
