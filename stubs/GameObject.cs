@@ -10,10 +10,6 @@ namespace UnityEngine
         [NonSerialized] internal bool prefab;
         [NonSerialized] internal bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// A RectTransform among components makes the transform a RectTransform; the others are added.
         /// </summary>
@@ -82,31 +78,6 @@ namespace UnityEngine
                 }
             }
             return default;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component component in componentList)
-            {
-                if (type.IsInstanceOfType(component))
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component component in componentList)
-            {
-                if (component is T t)
-                {
-                    found.Add(t);
-                }
-            }
-            return found.ToArray();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

@@ -33,12 +33,6 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
 
         /// <summary>
-        /// Copies original's whole GameObject (original may be a GameObject or one of its components)
-        /// and returns the copy of original; the copy keeps original's world position and rotation.
-        /// </summary>
-        public static T Instantiate<T>(T original) where T : Object => Host.Instantiate(original, null, false, default, default);
-
-        /// <summary>
         /// The copy goes under parent with original's local position, rotation and scale.
         /// </summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.Instantiate(original, parent, false, default, default);

@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger { get; set; }
-        public bool enabled { get; set; } = true;
     }
 
     public class BoxCollider : Collider
@@ -19,14 +18,13 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
     }
 
     public static class Physics
     {
         /// <summary>
-        /// The nearest hit on an enabled BoxCollider of an active scene object whose layer is in
+        /// The nearest hit on a BoxCollider of an active scene object whose layer is in
         /// layerMask. Its box is axis-aligned: centre transform.position + center, size size times
         /// localScale. Triggers are hit too; a ray starting inside a box does not hit that box.
         /// </summary>
@@ -38,7 +36,7 @@ namespace UnityEngine
             foreach (Component component in Host.components)
             {
                 BoxCollider box = component as BoxCollider;
-                if (box == null || box.destroyed || !box.enabled || box.gameObject.prefab || !box.gameObject.activeInHierarchy
+                if (box == null || box.destroyed || box.gameObject.prefab || !box.gameObject.activeInHierarchy
                     || ((1 << box.gameObject.layer) & layerMask) == 0)
                 {
                     continue;
@@ -50,7 +48,7 @@ namespace UnityEngine
                 {
                     maxDistance = distance;
                     found = true;
-                    hitInfo = new RaycastHit { point = origin + d * distance, normal = normal, distance = distance, collider = box };
+                    hitInfo = new RaycastHit { point = origin + d * distance, normal = normal, collider = box };
                 }
             }
             return found;

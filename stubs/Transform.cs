@@ -140,12 +140,6 @@ namespace UnityEngine
             rotation = relativeTo == Space.World ? turn * rotation : rotation * turn;
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion turn = Quaternion.Euler(eulers);
-            rotation = relativeTo == Space.World ? turn * rotation : rotation * turn;
-        }
-
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
         {
             this.position = position;

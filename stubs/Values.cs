@@ -3,16 +3,10 @@ namespace UnityEngine
 {
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
         public float a;
 
         public Color(float r, float g, float b, float a = 1)
         {
-            this.r = r;
-            this.g = g;
-            this.b = b;
             this.a = a;
         }
 
@@ -21,29 +15,15 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
-
-        public Rect(float x, float y, float width, float height)
-        {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public struct Bounds
     {
         public Bounds(Vector3 center, Vector3 size)
         {
-            this.center = center;
             this.size = size;
         }
 
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; }
     }
 
