@@ -29,8 +29,9 @@ namespace GrassKostyl
         {
             for (int i = 0; i < jobs.Length; i++)
             {
+                if(jobs[i] == null) continue;
                 jobs[i].IsDone = false;
-                if(jobs[i] != null && !ThreadPool.QueueUserWorkItem(jobs[i].Run)) // async
+                if(!ThreadPool.QueueUserWorkItem(jobs[i].Run)) // async
                 {
                     Debug.LogWarning("ThreadPool.QueueUserWorkItem cannot add to queue #" + i + "!\nPoolJobsController.cs : Run()");
                 }
