@@ -28,7 +28,7 @@ public class EnemySummonerAbility : PassiveAbility
             enabled = false;
         }
 
-        base.Awake();
+        base.Start();
         flyLandAbility = GetAbility<FlyLandToggle>();
         sleepAbility = GetAbility<SleepAbility>();
         // One enemy is created per summoner, parked far off and inactive, and reused on every

@@ -40,11 +40,11 @@ public class SettingsManager : MonoBehaviour {
   }
 
   void Update() {
-    // The sliders hold the current values, which are written to PlayerPrefs every frame.
-    soundVolume = soundSlider.value;
-    musicVolume = musicSlider.value;
+    // The sliders, where assigned, hold the current values, which are written to PlayerPrefs every frame.
+    if (soundSlider != null) soundVolume = soundSlider.value;
+    if (musicSlider != null) musicVolume = musicSlider.value;
     foreach (AudioSource s in soundEffects) s.volume = soundVolume;
-    music.volume = musicVolume;
+    if (music != null) music.volume = musicVolume;
 
     PlayerPrefs.SetFloat("soundVolume", soundVolume);
     PlayerPrefs.SetFloat("musicVolume", musicVolume);
@@ -55,7 +55,7 @@ public class SettingsManager : MonoBehaviour {
     soundVolume = PlayerPrefs.GetFloat("soundVolume", 1);
     musicVolume = PlayerPrefs.GetFloat("musicVolume", 1);
 
-    soundSlider.value = soundVolume;
-    musicSlider.value = musicVolume;
+    if (soundSlider != null) soundSlider.value = soundVolume;
+    if (musicSlider != null) musicSlider.value = musicVolume;
   }
 }

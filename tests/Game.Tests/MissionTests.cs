@@ -199,6 +199,7 @@ public class MissionTests
 
         manager.Reset();
         Assert.Equal(0, missions[0].currentTask);
+        Assert.Equal(0, missions[0].tasks[0].progress);
         Assert.Equal(0, missions[0].tasks[1].progress);
         Assert.Equal("First", title.text);
     }

@@ -98,11 +98,15 @@ public class UiTests
     [Fact]
     public void SettingsInstanceFindsOrMakesOne()
     {
-        // The bare one's Awake reads sliders it has not got and throws (reported, left as is).
-        Record.Exception(() => SettingsManager.Instance);
+        PlayerPrefs.SetFloat("musicVolume", 0.6f);
+        SettingsManager made = SettingsManager.Instance;
         SettingsManager found = Object.FindObjectOfType<SettingsManager>();
         Assert.Equal("SettingsManager", found.name);
         Assert.Same(found, SettingsManager.Instance);
+        Assert.Equal(0.6f, made.musicVolume);
+        made.soundVolume = 0.2f;
+        Host.Frame();
+        Assert.Equal(0.2f, PlayerPrefs.GetFloat("soundVolume", 1));
     }
 
     [Fact]
