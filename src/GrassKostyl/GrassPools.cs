@@ -65,12 +65,11 @@ namespace GrassKostyl {
                 Pool pool;
                 for (int i = 0; i < pools.Length; i++) {
                     pool = pools[i];
-                    // The loop stops at the first pool with no loaded chunk data. That pool is
-                    // switched off.
+                    // Every pool with no loaded chunk data is switched off.
                     if (i >= chunksData.Length) {
                         pool.enable = false;
                         pool.enableNew = false;
-                        break;
+                        continue;
                     }
                     if (enablePools != null) {
                         pool.enable = enablePools[i];

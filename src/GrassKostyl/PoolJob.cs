@@ -189,10 +189,11 @@ namespace GrassKostyl
                             counter = 0; // anti-stuck variable
                             magnitude = direction.sqrMagnitude; // Key in sorted
                             // SortedList rejects duplicate keys, so equal distances are nudged by
-                            // 0.01; after 1000 tries Add throws if the key is still taken.
+                            // 0.01, or to the next float where 0.01 is too small to change a large
+                            // key; after 1000 tries Add throws if the key is still taken.
                             while (sortedIDs.ContainsKey(magnitude) && counter < 1000)
                             {
-                                magnitude += 0.01f;
+                                magnitude = Mathf.Max(magnitude + 0.01f, System.MathF.BitIncrement(magnitude));
                                 counter++;
                             }
                             sortedIDs.Add(magnitude, new PoolId() { chunkId = chunkID, positionId = positionID }); // Add new element

@@ -17,7 +17,7 @@ namespace GrassKostyl
             jobs = new PoolJob[poolsData.Length];
             for (int i = 0; i < jobs.Length; i++)
             {
-                jobs[i] = new PoolJob(poolsData[i]);
+                if (poolsData[i].chunkData.positions != null) jobs[i] = new PoolJob(poolsData[i]);
             }
         }
 

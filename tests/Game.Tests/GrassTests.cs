@@ -262,7 +262,9 @@ public class GrassTests
     public void Pools_EachCyclePlacesNearestBladesAheadOfCameraAndAppliesSetters()
     {
         var pool = new Pool { size = 20, fadeDistance = 20 };
-        var pools = PoolScene(pool);
+        var pools = PoolScene(pool, false, InitType.start);
+        Pool[] withoutData = { new Pool(), new Pool() };
+        Set(pools, "pools", new[] { pool, withoutData[0], withoutData[1] });
         pools.onGrassProcessed += () => cycles++;
         Until(() => cycles >= 1);
         Near(new Vector3(-7.5f, 0, -7.5f), pool.spawned[0].position);
@@ -284,6 +286,7 @@ public class GrassTests
         Until(() => cycles >= 8);
         Assert.Equal(5, pool.grassCreator.transform.childCount);
         Near(new Vector3(7.5f, 0, 7.5f), pool.spawned[0].position);
+        Assert.All(withoutData, p => Assert.False(p.enable));
     }
 
     [Fact]
@@ -304,6 +307,10 @@ public class GrassTests
         Assert.False(jobs.IsDone());
         Until(jobs.IsDone);
         Assert.Equal(9999, pool.closestIDs[0].positionId);
+
+        pool.chunkData.positions[1] = new List<Vector3> { new Vector3(0, 0, 600), new Vector3(360, 0, 480) };
+        new PoolJob(pool).Run(null);
+        Assert.Equal(0, pool.closestIDs[0].positionId);
     }
 
     [Fact]
