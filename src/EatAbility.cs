@@ -41,7 +41,7 @@ public class EatAbility : ActiveAbility
 			animal.animator.SetTrigger("eating");
 
 			// Food can be cleared during Eat, so it is tested again before its progress is read.
-			float delda = food.Eat(this, eatSpeed * Time.deltaTime);
+			food.Eat(this, eatSpeed * Time.deltaTime);
 			if (food != null)
 			{
 				UIController.Instance.ShowProgress(buttonSprite, food.progress, 1f);

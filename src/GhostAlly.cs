@@ -36,9 +36,7 @@ public class GhostAlly : Animal
         moveAbility = GetAbility<MoveAbility>();
         pathFindAbility = GetAbility<PathFindAbility>();
 
-        Animal animal = GetComponent<Animal>();
-
-        AllyAbility ally = animal.GetAbility<AllyAbility>();
+        AllyAbility ally = GetAbility<AllyAbility>();
         
         // The ally link is set up here. It is bound to the player only when a Player exists.
         ally.ForceStart();

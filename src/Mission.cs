@@ -75,7 +75,7 @@ public class Mission : MonoBehaviour
                 t = GamePointsManager.Instance.bossSpawns.RandomItem();
             }
             spawns.Add(t);
-            var g = Instantiate(GamePrefabs.Instance.bosses.RandomItem(), t.position, Quaternion.identity);
+            Instantiate(GamePrefabs.Instance.bosses.RandomItem(), t.position, Quaternion.identity);
         }
     }
     void Generate()

@@ -55,12 +55,11 @@ public class MissionManager : MonoBehaviour
         foreach (Mission mission in allMission)
         {
             mission.gameObject.SetActive(false);
-            Mission mission1 = mission.gameObject.GetComponent<Mission>();
             PlayerPrefs.SetInt("Mission_" + mission.name + "_progress", 0);
             Debug.Log(mission.name + " allMission[i].name");
-            for (int i = 0; i < mission1.tasks.Count; i++)
+            for (int i = 0; i < mission.tasks.Count; i++)
             {
-                mission1.tasks[i].ResetProgress();
+                mission.tasks[i].ResetProgress();
             }
         }
         allMission[index].gameObject.SetActive(true);

@@ -57,10 +57,9 @@ namespace SelriRex
                 }
                 else
                 {
-                    Vector3 v3 = this.tr.position;
                     // The right limit uses integer division: width 1081 gives 540. px is reset
                     // too, so easing restarts at the limit.
-                    if (v3.x > Screen.width / 2)
+                    if (this.tr.position.x > Screen.width / 2)
                     {
                         this.tr.position = new Vector3(Screen.width / 2, this.tr.position.y, this.tr.position.z);
                         this.px = Screen.width / 2;
