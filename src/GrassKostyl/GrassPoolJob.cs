@@ -49,7 +49,7 @@ namespace GrassKostyl {
     /// <summary>
     /// Marks an unused output slot; callers detect it by the -1 ids.
     /// </summary>
-    PoolId nullPullId = new PoolId { chunkId = -1, positionId = -1 };
+    PoolId nullPoolId = new PoolId { chunkId = -1, positionId = -1 };
 
     public GrassPoolJob(PoolsData grassData) {
       positionChunks1 = grassData.positionChunks1;
@@ -192,12 +192,12 @@ namespace GrassKostyl {
       }
   
       int count = sortedIDs.Count;
-      // scales must be at least as long as closestIDs. Slots past the found points get nullPullId
+      // scales must be at least as long as closestIDs. Slots past the found points get nullPoolId
       // and a scale of 0.
       for (int i = 0; i < closestIDs.Length; i++) {
 
         if (i >= count){
-          closestIDs[i] = nullPullId; 
+          closestIDs[i] = nullPoolId; 
           scales[i] = 0;
           continue;
         }

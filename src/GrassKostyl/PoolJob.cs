@@ -20,8 +20,8 @@ namespace GrassKostyl
         // private variables for calculations
         Vector3 direction;
 
-        // Null pull id
-        PoolId nullPullId = new PoolId()
+        // Null pool id
+        PoolId nullPoolId = new PoolId()
         {
             chunkId = -1,
             positionId = -1
@@ -204,12 +204,12 @@ namespace GrassKostyl
 
             // Save closest grass positions IDs
             fadeDistance *= fadeDistance; // sqr of medium = not sqrt on create threads
-            int finalPoolColor = sortedIDs.Count;
+            int count = sortedIDs.Count;
             for (int i = 0; i < closestIDs.Length; i++)
             {
-                if (i >= finalPoolColor) // less elements than closestIDs
+                if (i >= count) // less elements than closestIDs
                 {
-                    closestIDs[i] = nullPullId;
+                    closestIDs[i] = nullPoolId;
                     scales[i] = 0;
                 }
                 else // work!

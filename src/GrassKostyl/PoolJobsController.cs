@@ -43,16 +43,16 @@ namespace GrassKostyl
         /// </summary>
         public bool IsDone()
         {
-            bool b = true;
+            bool done = true;
             for (int i = 0; i < jobs.Length; i++)
             {
                 if(jobs[i] != null && !jobs[i].IsDone)
                 {
-                    b = false;
+                    done = false;
                     break;
                 }
             }
-            return b;
+            return done;
         }
     }
 }

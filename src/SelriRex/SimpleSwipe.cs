@@ -19,7 +19,7 @@ namespace SelriRex
         private float mouseCurrY;
         private float mousePrevY;
 
-        private bool b;
+        private bool isSampling;
         private float dt;
 
         /// <summary>
@@ -47,9 +47,9 @@ namespace SelriRex
                 if (Input.GetMouseButtonDown(0))
                 {
                     // Sampling runs for 1000 seconds of frame time after a press; once dt drops
-                    // below zero, b stops it.
+                    // below zero, isSampling stops it.
                     this.dt = 1000;
-                    this.b = true;
+                    this.isSampling = true;
                     this.dy = 0;
                     this.mouseCurrX = Input.mousePosition.x;
                     // Previous equals current, so the press frame gives zero movement instead of a
@@ -68,7 +68,7 @@ namespace SelriRex
                 if (this.dt < 0)
                 {
                     this.dt = 0;
-                    this.b = false;
+                    this.isSampling = false;
                 }
                 else
                 {
@@ -77,7 +77,7 @@ namespace SelriRex
                     else
                         this.dt -= Time.deltaTime;
 
-                    if (b)
+                    if (isSampling)
                     {
                         this.mousePrevX = this.mouseCurrX;
                         this.mouseCurrX = Input.mousePosition.x;
