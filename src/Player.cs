@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityStandardAssets.CrossPlatformInput;
 
 public class Player : Animal {
 
@@ -42,7 +43,7 @@ public class Player : Animal {
     base.Update();
     // The joystick X axis is horizontal and the Y axis is vertical; the move ability gets the
     // value anew each frame.
-    joystick = new Vector2(UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Horizontal"), UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetAxis("Vertical"));
+    joystick = new Vector2(CrossPlatformInputManager.GetAxis("Horizontal"), CrossPlatformInputManager.GetAxis("Vertical"));
     moveAbility.moveDirection = joystick;
   }
 

@@ -43,7 +43,7 @@ public class ScrollViewHelper : MonoBehaviour {
   }
 
   IEnumerator MoveScrollCoroutine() {
-    float distance = System.Single.PositiveInfinity;
+    float distance = float.PositiveInfinity;
     // Each frame halves the remaining gap. The loop ends within 0.01 of the target without
     // snapping to it exactly.
     while (scrollRect.horizontalNormalizedPosition != scrollTarget && distance > 0.01f) {

@@ -150,7 +150,7 @@ namespace GrassKostyl
                     {
                         // Shift binds tighter than &, so this tests the hit object's layer bit
                         // against excludeLayers.
-                        int mask = 1 << (hit.collider.gameObject).layer & excludeLayers;
+                        int mask = 1 << hit.collider.gameObject.layer & excludeLayers;
                         if (mask == 0)
                         {
                             position.y = hit.point.y;
